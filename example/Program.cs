@@ -22,19 +22,20 @@ public static class Program
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
             string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            string command = words.Length > 0 ? words[0] : "";
             string argument = words.Length > 1 ? words[1].Trim() : "";
-            if (words.Length > 0 && words[0] == "click" && Engine.Click(argument))
-            {
-            }
-            else if (words.Length > 0 && words[0] == "key" && argument.Length > 0)
+            bool done = command == "click" && Engine.Click(argument);
+            if (command == "key" && argument.Length > 0)
             {
                 Engine.PressKey(argument.ToLowerInvariant());
+                done = true;
             }
-            else if (words.Length > 0 && words[0] == "wait" && float.TryParse(argument, out float seconds) && seconds >= 0)
+            else if (command == "wait" && float.TryParse(argument, out float seconds) && seconds >= 0)
             {
                 Engine.Wait(seconds);
+                done = true;
             }
-            else
+            if (!done)
             {
                 Console.WriteLine("? try: click NAME (a button or level shown), key K, wait SECONDS");
                 continue;
