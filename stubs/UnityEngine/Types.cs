@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: vectors, chance, the camera, the 2D point test, sprites and the UI
 // components, written from the calls that the game's scripts make. Nothing is drawn.
 using System;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
