@@ -45,6 +45,7 @@ public class GameManager : Singleton<GameManager>
         // Pressing E forces the lose screen.
         if (Input.GetKeyDown("e"))
         {
+            GameIsOver = true;
             StartCoroutine(endGameLose());
         }
 
@@ -60,7 +61,7 @@ public class GameManager : Singleton<GameManager>
     /// </summary>
     public void CheckGameOver(PlayerTower tower)
     {
-        if (tower.LevelsInWorldList.Count >= 9)
+        if (tower.LevelsInWorldList.Count >= 9 && !GameIsOver)
         {
             if (tower.tag == "LeftTower")
             {
@@ -97,7 +98,7 @@ public class GameManager : Singleton<GameManager>
     IEnumerator endGameLose()
     {
         yield return new WaitForSeconds(2f);
-        // Flips the screen, so calling this twice hides it again and resumes play.
+        // Flips the screen; GameIsOver, set before the wait, keeps a second call from starting.
         gameOverLoseUI.SetActive(!gameOverLoseUI.activeSelf);
         if (gameOverLoseUI.activeSelf)
         {

@@ -102,8 +102,8 @@ public class PlayerTower : MonoBehaviour
         {
             if (LevelsInWorldList[i] == null)
             {
-                // Removing an entry shifts later ones down, and i is not stepped back, so the
-                // entry right after a removed one is skipped this frame.
+                // Removing an entry shifts later ones down, so i is stepped back below to check
+                // the entry that takes its place.
                 LevelsInWorldList.Remove(LevelsInWorldList[i]);
                 levelsInWorldCount -= 1;
                 if (i > 0)
@@ -111,6 +111,7 @@ public class PlayerTower : MonoBehaviour
                     // The level under the destroyed one becomes the active target.
                     ActivateLevel(LevelsInWorldList[i - 1]);
                 }
+                i--;
             }
 
         }

@@ -42,6 +42,8 @@ public class ResourcePlayer : MonoBehaviour
     {
         if (GameManager.GameIsOver)
         {
+            // Disabling does not stop a coroutine, so the unit timer is stopped too.
+            StopAllCoroutines();
             this.enabled = false;
             return;
         }

@@ -23,7 +23,10 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 
             }
 
-            DontDestroyOnLoad(FindObjectOfType<T>());
+            if (instance != null)
+            {
+                DontDestroyOnLoad(instance);
+            }
 
             return instance;
         }

@@ -138,10 +138,15 @@ public class WeaponManager : Singleton<WeaponManager>
 
 
     /// <summary>
-    /// Units are spent at selection time, before a target is clicked.
+    /// Units are spent at selection time, before a target is clicked; a weapon still selected is
+    /// paid back when another is chosen.
     /// </summary>
     public void selectedWeapon(WeaponBtn weaponSelected)
     {
+        if (weaponBtnPressed != null)
+        {
+            player.GetComponent<ResourcePlayer>().subtractUnits(-weaponBtnPressed.WeaponObject.GetComponent<Weapon>().WeaponStrength);
+        }
         weaponBtnPressed = weaponSelected;
         enabledDragSprite(weaponBtnPressed.DragSprite);
         player.GetComponent<ResourcePlayer>().subtractUnits(weaponBtnPressed.WeaponObject.GetComponent<Weapon>().WeaponStrength);

@@ -191,10 +191,10 @@ public class GameTests
     public void NineLevelsOnAComputerTowerLose()
     {
         Boot(1);
+        // A scene with no room for levels on the player's tower.
+        GameObject.Find("Player").GetComponent<PlayerTower>().maxLevels = 0;
         for (int i = 0; i < 200 && !Shown("LosePanel"); i++)
         {
-            // Spending every unit keeps the player's tower from building.
-            Engine.Click("TNTBtn");
             Engine.Wait(6);
         }
         Assert.True(Shown("LosePanel"));
@@ -207,18 +207,24 @@ public class GameTests
     public void KeyELosesAndRetryFromLoseReloads()
     {
         Boot(1);
-        Engine.Wait(55);
+        Engine.Wait(59);
         Engine.PressKey("e");
-        Engine.Wait(1.9f);
+        Engine.Wait(1);
+        // A second press in the delay starts no second screen, and the unit due meanwhile never comes.
+        Engine.PressKey("e");
+        Engine.Wait(0.9f);
         Assert.False(Shown("LosePanel"));
         Engine.Wait(0.2f);
         Assert.True(Shown("LosePanel"));
         Assert.Equal(0, Time.timeScale);
+        Assert.Equal(0, Units.AvailableUnits);
         Engine.Click("RetryLoseBtn");
         Assert.False(Shown("LosePanel"));
         Assert.Equal(1, Time.timeScale);
         Assert.False(GameManager.GameIsOver);
         Assert.Empty(Levels("Player"));
+        Engine.Wait(1.5f);
+        Assert.False(Shown("LosePanel"));
         // The Singleton kept the first GameManager alive, and the next game over still shows.
         Engine.PressKey("e");
         Engine.Wait(2.1f);

@@ -197,6 +197,11 @@ namespace UnityEngine
             Step(routine);
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            routines.RemoveAll(routine => ReferenceEquals(routine.owner, owner));
+        }
+
         /// <summary>
         /// Runs the coroutine to its next yield, unless its behaviour or object is gone.
         /// </summary>

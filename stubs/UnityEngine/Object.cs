@@ -193,6 +193,11 @@ namespace UnityEngine
             Engine.StartCoroutine(this, routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            Engine.StopCoroutines(this);
+        }
+
         public static void print(object message)
         {
             Debug.Log(message);
