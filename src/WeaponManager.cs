@@ -118,8 +118,8 @@ public class WeaponManager : Singleton<WeaponManager>
         // disabled, meaning usable.
         if (player.GetComponent<PlayerTower>().LevelsInWorldListCount >= 5)
         {
-            Image missileBtn1 = GameObject.Find("MissileBtn").GetComponent<Image>();
-            missileBtn1.sprite = missileDisabledSprite;
+            Image missileBtn = GameObject.Find("MissileBtn").GetComponent<Image>();
+            missileBtn.sprite = missileDisabledSprite;
             missileBtnObject.GetComponent<WeaponBtn>().CurrentBtnState = weaponBtnState.disabled;
         }
     }
