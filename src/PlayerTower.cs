@@ -127,11 +127,11 @@ public class PlayerTower : MonoBehaviour
 
     public void DeactivateLevels(GameObject level)
     {
-        foreach (GameObject level1 in LevelsInWorldList)
+        foreach (GameObject otherLevel in LevelsInWorldList)
         {
-            if (level1 != level)
+            if (otherLevel != level)
             {
-                level1.tag = "Level";
+                otherLevel.tag = "Level";
             }
             Debug.Log("Level active");
         }
