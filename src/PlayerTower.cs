@@ -74,7 +74,7 @@ public class PlayerTower : MonoBehaviour
         {
             newLevel = Instantiate(levelPrefabs[LevelsInWorldList.Count]);
             newLevel.transform.position = spawnLocations[LevelsInWorldList.Count].transform.position;
-            Level level = newLevel.gameObject.GetComponent<Level>();
+            Level level = newLevel.GetComponent<Level>();
             level.levelIsActive = true;
             RegisterLevel(newLevel);
 
